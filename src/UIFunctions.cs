@@ -67,6 +67,7 @@ public class UIFunctions : MonoBehaviour
         {
             if (Application.loadedLevel == 0)
             {
+                Quit();
             }
         }
 
