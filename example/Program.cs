@@ -30,7 +30,7 @@ while (!Host.quit && (line = Console.ReadLine()) != null) {
 	case "click":
 		Scenes.Click(arg);
 		break;
-	case "key":
+	case "key" when arg == "escape":
 		Host.key = KeyCode.Escape;
 		Host.Frame();
 		break;
