@@ -138,9 +138,9 @@ public class GameManager : MonoBehaviour {
 		if(scoreIncremented) {
 			scoreIncremented = false;
 			tileBreak.Play();
-			// In colour mode every tenth point unlocks a new colour; score 10 adds the second
-			// colour, score 20 the third.
-			if (score%10 == 0 && UIFunctions.mode == "Color") {
+			// In colour mode every tenth point unlocks a new colour while one is left; score 10 adds
+			// the second colour, score 20 the third.
+			if (score%10 == 0 && UIFunctions.mode == "Color" && deactivePos.Length > 0) {
 				ColorsCollected++;
 				PlayerPrefs.SetInt(ColorsCollectedKEY, PlayerPrefs.GetInt(ColorsCollectedKEY, 0) + 1);
 				AddNewTile();
@@ -244,10 +244,10 @@ public class GameManager : MonoBehaviour {
 	void SendTiles() {
 		GameObject obj = null;
 		// p is 0 to 9: values 0 to 5 send an active colour and values 6 to 9 send an inactive one,
-		// a 60/40 split; l picks lane 1 to 3.
+		// a 60/40 split while an inactive one is left; l picks lane 1 to 3.
 		int p = UnityEngine.Random.Range(0, 10);
 		int l = UnityEngine.Random.Range(1, 4);
-		if (p >= 0 && p < 6) {
+		if (p >= 0 && p < 6 || deactivePos.Length == 0) {
 			int activeIndex = UnityEngine.Random.Range(0, activePos.Length);
 			obj = ObjectPoolerScript.current.getPooledObject(activePos[activeIndex]);
 			switch (l) {
@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour {
 			obj.SetActive(true);
 
 		} else if(p >= 6 && p <= 10) {
-			int deactiveIndex = UnityEngine.Random.Range(0, deactivePos.Length-1);
+			int deactiveIndex = UnityEngine.Random.Range(0, deactivePos.Length);
 			obj = ObjectPoolerScript.current.getPooledObject(deactivePos[deactiveIndex]);
 			switch (l) {
 			case 1: obj.gameObject.transform.position = lane1.position;
@@ -291,7 +291,7 @@ public class GameManager : MonoBehaviour {
 	void AddNewTile() {
 		colorPanel.GetComponent<Animator>().enabled = true;
 		newTileSound.Play();
-		int deactiveIndex = UnityEngine.Random.Range(0, deactivePos.Length-1);
+		int deactiveIndex = UnityEngine.Random.Range(0, deactivePos.Length);
 		deactiveIndex = deactivePos[deactiveIndex];
 		ObjNewTile = ObjectPoolerScript.current.getPooledObject(deactiveIndex);
 		// activeTiles is also the index of the next free top-tile slot, so it must be incremented

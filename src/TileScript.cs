@@ -41,9 +41,7 @@ public class TileScript : MonoBehaviour {
 			if (gameObject.transform.position.y < -6.5) {
 				// The tag must hold an integer, or Convert.ToInt32 throws.
 				int currentTileColorLocal = System.Convert.ToInt32 (gameObject.tag);
-				// Checks only the first 8 entries of colorTagArray, whereas OnMouseDown checks its
-				// full length.
-				for (int l = 0; l < 8; l++) {
+				for (int l = 0; l < GameManager.colorTagArray.Length; l++) {
 					if (currentTileColorLocal == GameManager.colorTagArray [l]) {
 						if(!tapped){
 							GameManager.gameOver = true;

@@ -151,6 +151,19 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void ColourModeWithAllNineColoursKeepsSendingTilesAndEndsOnAMissedNinth() {
+		Scenes.Click("ColorMode");
+		PlayUntil(() => GameManager.score == 90);
+		Assert.True(GameManager.colorsActiveArray.All(a => a));
+		GameObject spared = ObjectPoolerScript.current.getPooledObject(8);
+		spared.transform.position = new Vector3(0f, -3f, 0f);
+		spared.SetActive(true);
+		PlayUntil(() => !spared.activeSelf, true, spared);
+		Scenes.Wait(0.1f);
+		Assert.True(RoundOver());
+	}
+
+	[Fact]
 	public void SpeedRoundFallsFasterEveryTenPointsBelow150() {
 		Scenes.Click("SpeedMode");
 		Assert.Equal("Speed", UIFunctions.mode);
