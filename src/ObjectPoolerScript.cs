@@ -65,7 +65,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			pooledObjectsType1 = new List<GameObject> ();
 			//Comienza con i = 0:  compara i < cantidad deseada:  incrementa i++:  1 2 3...
 			for(int i = 0; i < pooledAmountType1; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType1);
+				GameObject obj = Instantiate (pooledObjectType1);
 				//obj se mantendrá apagado hasta que necesite ser utilizado
 				obj.SetActive (false);
 				//Y se mantenga en la lista 
@@ -76,7 +76,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			pooledObjectsType2 = new List<GameObject> ();
 			//Comienza con i = 0:  compara i < cantidad deseada:  incrementa i++:  1 2 3...
 			for(int i = 0; i < pooledAmountType2; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType2);
+				GameObject obj = Instantiate (pooledObjectType2);
 				//obj se mantendrá apagado hasta que necesite ser utilizado
 				obj.SetActive (false);
 				//Y se mantenga en la lista 
@@ -86,7 +86,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType3 != null){
 			pooledObjectsType3 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType3; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType3);
+				GameObject obj = Instantiate (pooledObjectType3);
 				obj.SetActive (false);
 				pooledObjectsType3.Add (obj);
 			}
@@ -94,7 +94,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType4 != null){
 			pooledObjectsType4 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType4; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType4);
+				GameObject obj = Instantiate (pooledObjectType4);
 				obj.SetActive (false);
 				pooledObjectsType4.Add (obj);
 			}
@@ -102,7 +102,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType5 != null){
 			pooledObjectsType5 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType5; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType5);
+				GameObject obj = Instantiate (pooledObjectType5);
 				obj.SetActive (false);
 				pooledObjectsType5.Add (obj);
 			}
@@ -110,7 +110,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType6 != null){
 			pooledObjectsType6 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType6; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType6);
+				GameObject obj = Instantiate (pooledObjectType6);
 				obj.SetActive (false);
 				pooledObjectsType6.Add (obj);
 			}
@@ -118,7 +118,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType7 != null){
 			pooledObjectsType7 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType7; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType7);
+				GameObject obj = Instantiate (pooledObjectType7);
 				obj.SetActive (false);
 				pooledObjectsType7.Add (obj);
 			}
@@ -126,7 +126,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType8 != null){
 			pooledObjectsType8 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType8; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType8);
+				GameObject obj = Instantiate (pooledObjectType8);
 				obj.SetActive (false);
 				pooledObjectsType8.Add (obj);
 			}
@@ -134,7 +134,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		if(pooledObjectType9 != null){
 			pooledObjectsType9 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType9; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType9);
+				GameObject obj = Instantiate (pooledObjectType9);
 				obj.SetActive (false);
 				pooledObjectsType9.Add (obj);
 			}
@@ -153,7 +153,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 		// A grown object is added without SetActive(false), so it stays active as the prefab is.
 		// It counts as in use until it is deactivated.
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType1);
+			GameObject obj = Instantiate(pooledObjectType1);
 			pooledObjectsType1.Add (obj);
 			return obj;
 		}
@@ -166,7 +166,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType2);
+			GameObject obj = Instantiate(pooledObjectType2);
 			pooledObjectsType2.Add (obj);
 			return obj;
 		}
@@ -179,7 +179,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType3);
+			GameObject obj = Instantiate(pooledObjectType3);
 			pooledObjectsType3.Add (obj);
 			return obj;
 		}
@@ -192,7 +192,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType4);
+			GameObject obj = Instantiate(pooledObjectType4);
 			pooledObjectsType4.Add (obj);
 			return obj;
 		}
@@ -205,7 +205,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType5);
+			GameObject obj = Instantiate(pooledObjectType5);
 			pooledObjectsType5.Add (obj);
 			return obj;
 		}
@@ -218,7 +218,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType6);
+			GameObject obj = Instantiate(pooledObjectType6);
 			pooledObjectsType6.Add (obj);
 			return obj;
 		}
@@ -231,7 +231,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType7);
+			GameObject obj = Instantiate(pooledObjectType7);
 			pooledObjectsType7.Add (obj);
 			return obj;
 		}
@@ -244,7 +244,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType8);
+			GameObject obj = Instantiate(pooledObjectType8);
 			pooledObjectsType8.Add (obj);
 			return obj;
 		}
@@ -257,7 +257,7 @@ public class ObjectPoolerScript : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType9);
+			GameObject obj = Instantiate(pooledObjectType9);
 			pooledObjectsType9.Add (obj);
 			return obj;
 		}

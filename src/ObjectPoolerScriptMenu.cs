@@ -62,7 +62,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			pooledObjectsType1 = new List<GameObject> ();
 			//Comienza con i = 0:  compara i < cantidad deseada:  incrementa i++:  1 2 3...
 			for(int i = 0; i < pooledAmountType1; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType1);
+				GameObject obj = Instantiate (pooledObjectType1);
 				//obj se mantendrá apagado hasta que necesite ser utilizado
 				obj.SetActive (false);
 				//Y se mantenga en la lista 
@@ -73,7 +73,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			pooledObjectsType2 = new List<GameObject> ();
 			//Comienza con i = 0:  compara i < cantidad deseada:  incrementa i++:  1 2 3...
 			for(int i = 0; i < pooledAmountType2; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType2);
+				GameObject obj = Instantiate (pooledObjectType2);
 				//obj se mantendrá apagado hasta que necesite ser utilizado
 				obj.SetActive (false);
 				//Y se mantenga en la lista 
@@ -83,7 +83,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType3 != null){
 			pooledObjectsType3 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType3; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType3);
+				GameObject obj = Instantiate (pooledObjectType3);
 				obj.SetActive (false);
 				pooledObjectsType3.Add (obj);
 			}
@@ -91,7 +91,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType4 != null){
 			pooledObjectsType4 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType4; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType4);
+				GameObject obj = Instantiate (pooledObjectType4);
 				obj.SetActive (false);
 				pooledObjectsType4.Add (obj);
 			}
@@ -99,7 +99,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType5 != null){
 			pooledObjectsType5 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType5; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType5);
+				GameObject obj = Instantiate (pooledObjectType5);
 				obj.SetActive (false);
 				pooledObjectsType5.Add (obj);
 			}
@@ -107,7 +107,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType6 != null){
 			pooledObjectsType6 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType6; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType6);
+				GameObject obj = Instantiate (pooledObjectType6);
 				obj.SetActive (false);
 				pooledObjectsType6.Add (obj);
 			}
@@ -115,7 +115,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType7 != null){
 			pooledObjectsType7 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType7; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType7);
+				GameObject obj = Instantiate (pooledObjectType7);
 				obj.SetActive (false);
 				pooledObjectsType7.Add (obj);
 			}
@@ -123,7 +123,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType8 != null){
 			pooledObjectsType8 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType8; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType8);
+				GameObject obj = Instantiate (pooledObjectType8);
 				obj.SetActive (false);
 				pooledObjectsType8.Add (obj);
 			}
@@ -131,7 +131,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		if(pooledObjectType9 != null){
 			pooledObjectsType9 = new List<GameObject> ();
 			for(int i = 0; i < pooledAmountType9; i++){
-				GameObject obj = (GameObject)Instantiate (pooledObjectType9);
+				GameObject obj = Instantiate (pooledObjectType9);
 				obj.SetActive (false);
 				pooledObjectsType9.Add (obj);
 			}
@@ -150,7 +150,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 		// A new object is not deactivated, so it stays active and in use from the moment it is
 		// returned.
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType1);
+			GameObject obj = Instantiate(pooledObjectType1);
 			pooledObjectsType1.Add (obj);
 			return obj;
 		}
@@ -163,7 +163,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType2);
+			GameObject obj = Instantiate(pooledObjectType2);
 			pooledObjectsType2.Add (obj);
 			return obj;
 		}
@@ -176,7 +176,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType3);
+			GameObject obj = Instantiate(pooledObjectType3);
 			pooledObjectsType3.Add (obj);
 			return obj;
 		}
@@ -189,7 +189,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType4);
+			GameObject obj = Instantiate(pooledObjectType4);
 			pooledObjectsType4.Add (obj);
 			return obj;
 		}
@@ -202,7 +202,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType5);
+			GameObject obj = Instantiate(pooledObjectType5);
 			pooledObjectsType5.Add (obj);
 			return obj;
 		}
@@ -215,7 +215,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType6);
+			GameObject obj = Instantiate(pooledObjectType6);
 			pooledObjectsType6.Add (obj);
 			return obj;
 		}
@@ -228,7 +228,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType7);
+			GameObject obj = Instantiate(pooledObjectType7);
 			pooledObjectsType7.Add (obj);
 			return obj;
 		}
@@ -241,7 +241,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType8);
+			GameObject obj = Instantiate(pooledObjectType8);
 			pooledObjectsType8.Add (obj);
 			return obj;
 		}
@@ -254,7 +254,7 @@ public class ObjectPoolerScriptMenu : MonoBehaviour {
 			}
 		}
 		if (willGrow) {
-			GameObject obj = (GameObject)Instantiate(pooledObjectType9);
+			GameObject obj = Instantiate(pooledObjectType9);
 			pooledObjectsType9.Add (obj);
 			return obj;
 		}
