@@ -114,7 +114,7 @@ public class GameManager : MonoBehaviour {
 		if (UIFunctions.mode == "Color") {
 			barrierTransform.SetActive(false);
 		}
-		for(int i = 0; i < 9; i++) {
+		for(int i = 0; i < colorTagArray.Length; i++) {
 			colorTagArray[i] = -1;
 			colorsActiveArray[i] = false;
 		}
