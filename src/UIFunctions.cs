@@ -6,8 +6,8 @@ using UnityEngine.UI;
 public class UIFunctions : MonoBehaviour
 {
     /// <summary>
-    /// Static so the chosen mode survives the scene load; it is set only through LoadLevel, and
-    /// only for levels 1 and 2.
+    /// Static so the chosen mode survives the scene load; LoadLevel sets it for levels 1 and 2,
+    /// and GameManager sets it again when a round starts.
     /// </summary>
     public  static string mode = string.Empty;
 
@@ -75,7 +75,7 @@ public class UIFunctions : MonoBehaviour
     
     public void NewGame()
     {
-        // Loads scene 1 directly, without the ad or setting mode, so mode keeps its last value.
+        // Loads scene 1 directly, without the ad; GameManager sets mode when the scene wakes.
         Application.LoadLevel(1);
     }
     

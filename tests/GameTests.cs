@@ -1,4 +1,4 @@
-// One short test a job, through the example's scenes: the scripts keep static state, so the
+// The tests play through the example's scenes: the scripts keep static state, so the
 // tests run one at a time, each from a cleared PlayerPrefs, a seeded Random and a fresh menu.
 using System;
 using System.IO;
